@@ -36,7 +36,8 @@ namespace GALREVAN.NotificationService.Client
             // Per-application settings are looked up here, and again inside BuildHttpClient, so
             // the URL and the bearer key come from the same configuration entry.
             string url = BuildUrl(applicationId, "/v1/notifications");
-            BuildHttpClient(applicationId);
+            var request = new HttpRequestMessage(HttpMethod.Post, url);
+            BuildHttpClient(applicationId, request);
             // An empty ApplicationId on the request is filled from the argument, mutating the
             // caller's object; a non-empty one is sent as given.
             if (notification.ApplicationId == Guid.Empty)
@@ -44,8 +45,9 @@ namespace GALREVAN.NotificationService.Client
                 notification.ApplicationId = applicationId;
             }
             var data = new StringContent(JsonConvert.SerializeObject(notification), Encoding.UTF8, "application/json");
+            request.Content = data;
 
-            var response = await Client.PostAsync(url, data);
+            var response = await Client.SendAsync(request);
             var respString = await response.Content.ReadAsStringAsync();
             var resp = JsonConvert.DeserializeObject<Response>(respString);
             // The HTTP status is never checked; success means the body's own Code is 200. An
@@ -67,19 +69,23 @@ namespace GALREVAN.NotificationService.Client
 
         public async Task<IEnumerable<NotificationEntity>> SaveAsync(Guid applicationId, NotificationsRequestModel notifications)
         {
-            // Uses only the default settings and whatever headers the shared Client already holds;
-            // no per-application URL or key is applied here.
-            string url = _notificationServiceSettings.ServiceBaseUrl + "/v1/notifications/many-users";
+            string url = BuildUrl(applicationId, "/v1/notifications/many-users");
+            var request = new HttpRequestMessage(HttpMethod.Post, url);
+            BuildHttpClient(applicationId, request);
             // Serialized with camelCase names, unlike the single-user path, which uses the
             // serializer defaults.
             var data = new StringContent(JsonConvert.SerializeObject(notifications, new JsonSerializerSettings { ContractResolver = new CamelCasePropertyNamesContractResolver() }), Encoding.UTF8, "application/json");
+            request.Content = data;
 
-            var response = await Client.PostAsync(url, data);
+            var response = await Client.SendAsync(request);
             var respString = await response.Content.ReadAsStringAsync();
-            // No Code check is made here, so a service error yields null or whatever Data the body
-            // carries.
+            // As in the single-user path, success means the body's own Code is 200.
             var model = JsonConvert.DeserializeObject<ResponseList<NotificationEntity>>(respString);
-            if (model == null || model.Data == null)
+            if (model == null || (int)model.Code != 200)
+            {
+                throw new Exception(model?.Message);
+            }
+            if (model.Data == null)
             {
                 return null;
             }
@@ -91,15 +97,13 @@ namespace GALREVAN.NotificationService.Client
             throw new NotSupportedException();
         }
 
-        private void BuildHttpClient(Guid applicationId)
+        private void BuildHttpClient(Guid applicationId, HttpRequestMessage request)
         {
             var settings = GetSetings(applicationId);
-            // Each header is removed before being added so repeated calls replace the value
-            // instead of accumulating duplicates on the shared default headers.
-            Client.DefaultRequestHeaders.Remove("X-ApplicationId");
-            Client.DefaultRequestHeaders.Add("X-ApplicationId", applicationId.ToString());
-            Client.DefaultRequestHeaders.Remove("Authorization");
-            Client.DefaultRequestHeaders.Add("Authorization", $"Bearer {settings.PublicKey}");
+            // The headers go on this request alone, not on the shared Client's default headers, so
+            // a concurrent call for another application can't change them.
+            request.Headers.Add("X-ApplicationId", applicationId.ToString());
+            request.Headers.Add("Authorization", $"Bearer {settings.PublicKey}");
         }
 
         private string BuildUrl(Guid applicationId, string url)

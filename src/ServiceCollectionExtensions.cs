@@ -25,10 +25,10 @@ namespace GALREVAN.NotificationService.Client
             // so the default settings fed to NotificationClient are null.
             var settings = configuration.GetSection("NotificationServiceSettings")
                 .Get<NotificationServiceSettings>();
-            services.AddSingleton(typeof(NotificationServiceSettings), settings);
+            services.AddSingleton(typeof(NotificationServiceSettings), _ => settings);
 
-            // Scoped, so each scope gets a client whose default headers are mutated per call;
-            // concurrent calls within one scope share those headers.
+            // Scoped; each call sets its headers on its own request, so calls within one scope
+            // don't share them.
             services.AddScoped<INotificationClient, NotificationClient>();
             services.AddScoped<INotificationSender, NotificationClientSender>();
             return services;

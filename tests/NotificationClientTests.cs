@@ -45,24 +45,62 @@ namespace GALREVAN.NotificationService.Client.Tests
             return new NotificationRequestModel { OwnerId = "owner", Title = title, Message = "Hello" };
         }
 
+        /// <summary>
+        /// A request whose serialization waits for the test, as a thread that is paused mid-call does.
+        /// </summary>
+        private sealed class PausingRequest : NotificationRequestModel
+        {
+            private readonly SemaphoreSlim _paused;
+            private readonly SemaphoreSlim _resume;
+
+            public PausingRequest(SemaphoreSlim paused, SemaphoreSlim resume)
+            {
+                _paused = paused;
+                _resume = resume;
+                OwnerId = "owner";
+                Title = "Title";
+            }
+
+            public string Pause
+            {
+                get
+                {
+                    _paused.Release();
+                    _resume.Wait();
+                    return null;
+                }
+            }
+        }
+
         [Fact]
         public async Task SaveAsync_UsesTheApplicationsOwnSection()
         {
+            var otherApplicationId = Guid.NewGuid();
             using var scope = Register(new()
             {
                 ["NotificationServiceSettings:ServiceBaseUrl"] = ClosedUrl,
                 [$"{ApplicationId}:ServiceBaseUrl"] = _service.Url,
                 [$"{ApplicationId}:PublicKey"] = "application-key",
+                [$"{otherApplicationId}:ServiceBaseUrl"] = _service.Url,
+                [$"{otherApplicationId}:PublicKey"] = "other-key",
             });
             var serviceLog = new StringWriter();
             Console.SetOut(serviceLog);
+            var client = scope.ServiceProvider.GetRequiredService<INotificationClient>();
+            var paused = new SemaphoreSlim(0);
+            var resume = new SemaphoreSlim(0);
 
-            var saved = await scope.ServiceProvider.GetRequiredService<INotificationClient>().SaveAsync(ApplicationId, Request("Title"));
+            // Another application's save runs on the same client while this one is paused.
+            var saving = Task.Run(() => client.SaveAsync(ApplicationId, new PausingRequest(paused, resume)));
+            await paused.WaitAsync();
+            await client.SaveAsync(otherApplicationId, Request("Title"));
+            resume.Release();
+            var saved = await saving;
 
             Assert.NotEqual(Guid.Empty, saved.Id);
             Assert.Equal(ApplicationId, saved.ApplicationId);
             Assert.Equal("Title", saved.Title);
-            Assert.Contains("Authorization: Bearer application-key", serviceLog.ToString());
+            Assert.Contains($"X-ApplicationId: {ApplicationId} Authorization: Bearer application-key", serviceLog.ToString());
         }
 
         [Fact]
@@ -80,20 +118,32 @@ namespace GALREVAN.NotificationService.Client.Tests
         {
             using var scope = Register(new() { ["NotificationServiceSettings:ServiceBaseUrl"] = _service.Url });
 
-            var error = await Assert.ThrowsAsync<Exception>(() => scope.ServiceProvider.GetRequiredService<INotificationClient>().SaveAsync(ApplicationId, Request("")));
+            var client = scope.ServiceProvider.GetRequiredService<INotificationClient>();
+
+            var error = await Assert.ThrowsAsync<Exception>(() => client.SaveAsync(ApplicationId, Request("")));
+            var manyError = await Assert.ThrowsAsync<Exception>(() => client.SaveAsync(ApplicationId, new NotificationsRequestModel { OwnerIds = new() { "owner" }, Title = "" }));
 
             Assert.Equal("Title is required.", error.Message);
+            Assert.Equal("Title is required.", manyError.Message);
         }
 
         [Fact]
-        public async Task Sender_SavesOneNotificationPerOwner()
+        public async Task Sender_SavesOneNotificationPerOwner_WithTheApplicationsOwnSection()
         {
-            using var scope = Register(new() { ["NotificationServiceSettings:ServiceBaseUrl"] = _service.Url });
+            // No default section: the application's own section alone must do.
+            using var scope = Register(new()
+            {
+                [$"{ApplicationId}:ServiceBaseUrl"] = _service.Url,
+                [$"{ApplicationId}:PublicKey"] = "application-key",
+            });
+            var serviceLog = new StringWriter();
+            Console.SetOut(serviceLog);
             var request = new NotificationsRequestModel { ApplicationId = ApplicationId, OwnerIds = new() { "first", "second" }, Title = "Title", Message = "Hello" };
 
             var saved = await scope.ServiceProvider.GetRequiredService<INotificationSender>().SaveAsync(ApplicationId, request, null);
 
             Assert.Equal(new[] { "first", "second" }, saved.Select(notification => notification.OwnerId));
+            Assert.Contains($"many-users X-ApplicationId: {ApplicationId} Authorization: Bearer application-key", serviceLog.ToString());
         }
     }
 }
