@@ -99,7 +99,7 @@ namespace GALREVAN.NotificationService.Client
 
         private void BuildHttpClient(Guid applicationId, HttpRequestMessage request)
         {
-            var settings = GetSetings(applicationId);
+            var settings = GetSettings(applicationId);
             // The headers go on this request alone, not on the shared Client's default headers, so
             // a concurrent call for another application can't change them.
             request.Headers.Add("X-ApplicationId", applicationId.ToString());
@@ -108,11 +108,11 @@ namespace GALREVAN.NotificationService.Client
 
         private string BuildUrl(Guid applicationId, string url)
         {
-            var settings = GetSetings(applicationId);
+            var settings = GetSettings(applicationId);
             return settings.ServiceBaseUrl + url;
         }
 
-        private NotificationServiceSettings GetSetings(Guid applicationId)
+        private NotificationServiceSettings GetSettings(Guid applicationId)
         {
             var settings = _configuration.GetSetting<NotificationServiceSettings>(applicationId.ToString());
             // Falls back to the injected defaults when no section keyed by the application id
