@@ -33,11 +33,11 @@ namespace GALREVAN.NotificationService.Client
         public async Task<NotificationEntity> SaveAsync(Guid applicationId, NotificationRequestModel notification)
         {
 
-            // Per-application settings are looked up here, and again inside BuildHttpClient, so
+            // Per-application settings are looked up here, and again inside AddApplicationHeaders, so
             // the URL and the bearer key come from the same configuration entry.
             string url = BuildUrl(applicationId, "/v1/notifications");
             var request = new HttpRequestMessage(HttpMethod.Post, url);
-            BuildHttpClient(applicationId, request);
+            AddApplicationHeaders(applicationId, request);
             // An empty ApplicationId on the request is filled from the argument, mutating the
             // caller's object; a non-empty one is sent as given.
             if (notification.ApplicationId == Guid.Empty)
@@ -71,7 +71,7 @@ namespace GALREVAN.NotificationService.Client
         {
             string url = BuildUrl(applicationId, "/v1/notifications/many-users");
             var request = new HttpRequestMessage(HttpMethod.Post, url);
-            BuildHttpClient(applicationId, request);
+            AddApplicationHeaders(applicationId, request);
             // Serialized with camelCase names, unlike the single-user path, which uses the
             // serializer defaults.
             var data = new StringContent(JsonConvert.SerializeObject(notifications, new JsonSerializerSettings { ContractResolver = new CamelCasePropertyNamesContractResolver() }), Encoding.UTF8, "application/json");
@@ -97,7 +97,7 @@ namespace GALREVAN.NotificationService.Client
             throw new NotSupportedException();
         }
 
-        private void BuildHttpClient(Guid applicationId, HttpRequestMessage request)
+        private void AddApplicationHeaders(Guid applicationId, HttpRequestMessage request)
         {
             var settings = GetSettings(applicationId);
             // The headers go on this request alone, not on the shared Client's default headers, so
