@@ -3,7 +3,6 @@ using Microsoft.Extensions.DependencyInjection;
 
 using Newtonsoft.Json;
 
-using GALREVAN.NotificationService.Client;
 using GALREVAN.NotificationService.Models;
 using GALREVAN.NotificationService.Sender;
 
